@@ -1,0 +1,43 @@
+using System;
+
+namespace msclr.interop
+{
+	internal class NativeByteBuffer : context_node_base, IDisposable
+	{
+		private unsafe sbyte* _ptr;
+
+		~NativeByteBuffer()
+		{
+			Dispose(false);
+		}
+
+		private void Release()
+		{
+			DisposeOfUnmanaged();
+		}
+
+		private unsafe void DisposeOfUnmanaged()
+		{
+			// Called from Dispose and from the finalizer, and _ptr is not reset afterwards.
+			Module1.sb((void*)_ptr);
+		}
+
+		protected virtual void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				Release();
+			}
+			else
+			{
+				DisposeOfUnmanaged();
+			}
+		}
+
+		public void Dispose()
+		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}
