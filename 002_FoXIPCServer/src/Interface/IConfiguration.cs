@@ -1,0 +1,9 @@
+namespace FoX.IPC.Server.Interface
+{
+    public interface IConfiguration
+    {
+        string ChannelName { get; }
+
+        int ParentProcessId { get; }
+    }
+}
