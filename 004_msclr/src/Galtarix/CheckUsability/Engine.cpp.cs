@@ -199,6 +199,43 @@ namespace Galtarix.CheckUsability
 			Module1.CuExit();
 		}
 
+		// Analyses one check: opens the usability session on first use, loads both images and
+		// returns the usability of the front, then of the back, then of the fields.
+		public unsafe RecognitionResultEntry[] Recognize(byte[] frontImage, byte[] backImage)
+		{
+			if (_hcu == 0)
+			{
+				_hcu = Module1.CuOpenSession();
+				SetupFieldsUsabilityDetection();
+			}
+
+			using (PimImage front = new PimImage(frontImage))
+			using (PimImage back = new PimImage(backImage))
+			{
+				CU_ANSWER_structure answer;
+				if (Module1.CuAnalyzeCheck(_hcu, front.PimHandle, back.PimHandle, &answer) == 0)
+				{
+					throw new ApplicationException("Error: CuAnalyzeCheck() failed.");
+				}
+
+				List<RecognitionResultEntry> resultEntries = new List<RecognitionResultEntry>();
+				CollectImageUsabilityResults(PageSide.Front, resultEntries, &answer.Front);
+				CollectImageUsabilityResults(PageSide.Back, resultEntries, &answer.Back);
+				CollectFieldsUsabilityResults(resultEntries, &answer);
+				return resultEntries.ToArray();
+			}
+		}
+
+		// Releases the usability session.
+		private void DisposeOfUnmanaged()
+		{
+			if (_hcu != 0)
+			{
+				Module1.CuCloseSession(_hcu);
+				_hcu = 0;
+			}
+		}
+
 		/// <summary>
 		/// Adds one entry per defect flag followed by one per listed metric, all with confidence
 		/// 100 and no coordinates. pAnswer is read as raw bytes, so the layout constants must match

@@ -26,6 +26,19 @@ namespace Galtarix.CheckUsability
 		{
 		}
 
+		// Loads image file data encoded in one of the SDK-supported formats.
+		public unsafe PimImage(byte[] imageData)
+		{
+			fixed (byte* data = imageData)
+			{
+				_hpim = Module1.PimLoadFromMemory(data, imageData.Length);
+			}
+			if (_hpim == null)
+			{
+				throw new ApplicationException("Error: PimLoadFromMemory() failed.");
+			}
+		}
+
 		/// <summary>
 		/// Exits the framework for the whole process, so every image must be destroyed before this
 		/// call.
