@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using Galtarix.FormXtra.Engine.Interface;
 using Galtarix.FormXtra.Parent;
 using Xunit;
@@ -72,20 +74,38 @@ namespace Galtarix.Tests
         }
 
         [Fact]
-        public void WithoutParentIdHostPrintsHelpAndDoesNotServe()
+        public async Task WithoutParentIdHostPrintsHelpAndDoesNotServe()
         {
-            var start = new ProcessStartInfo("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "Galtarix.FormXtra.Host.dll"), "-n", "unused" })
+            var (exitCode, output) = await RunHostAsync("-n", "unused");
+
+            Assert.Contains("Required option 'p, parent_process_id' is missing.", output);
+            Assert.NotEqual(0, exitCode);
+            Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "CoreFxPipe_unused")));
+        }
+
+        [Fact]
+        public async Task HostLogsItsSettingsAndFailsWithoutTheParentsSemaphore()
+        {
+            var (exitCode, output) = await RunHostAsync("-p", Environment.ProcessId.ToString(), "-n", "no_semaphore_" + Guid.NewGuid().ToString("N"));
+
+            Assert.Contains("DEBUG Galtarix.FormXtra.Host.Program - FieldReaderCacheSize: 16", output);
+            Assert.Contains("ERROR Galtarix.FormXtra.Host.Program - Critical error.", output);
+            Assert.Equal(1, exitCode);
+        }
+
+        private static async Task<(int, string)> RunHostAsync(params string[] args)
+        {
+            var start = new ProcessStartInfo("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "Galtarix.FormXtra.Host.dll") }.Concat(args))
             {
+                RedirectStandardOutput = true,
                 RedirectStandardError = true,
             };
             using (var host = Process.Start(start))
             {
-                var errors = host.StandardError.ReadToEnd();
-                Assert.True(host.WaitForExit(TIMEOUT));
-
-                Assert.Contains("Required option 'p, parent_process_id' is missing.", errors);
-                Assert.NotEqual(0, host.ExitCode);
-                Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "CoreFxPipe_unused")));
+                var output = host.StandardOutput.ReadToEndAsync();
+                var errors = host.StandardError.ReadToEndAsync();
+                await host.WaitForExitAsync();
+                return (host.ExitCode, await output + await errors);
             }
         }
     }
