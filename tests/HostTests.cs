@@ -63,9 +63,9 @@ namespace Galtarix.Tests
         public void HostExitsWithSuccessWhenParentExits()
         {
             using (var parent = Process.Start("sleep", "60"))
+            using (var client = new HostClient(parent.Id))
             {
-                var client = new HostClient(parent.Id);
-                client.Dispose();
+                // The client stays connected, so only the watchdog can end the service.
                 parent.Kill();
 
                 Assert.True(client.Host.WaitForExit(TIMEOUT));
@@ -74,12 +74,22 @@ namespace Galtarix.Tests
         }
 
         [Fact]
+        public void HostExitsWithSuccessWhenClientClosesThePipe()
+        {
+            var client = new HostClient();
+            client.Dispose();
+
+            Assert.True(client.Host.WaitForExit(TIMEOUT));
+            Assert.Equal(0, client.Host.ExitCode);
+        }
+
+        [Fact]
         public async Task WithoutParentIdHostPrintsHelpAndDoesNotServe()
         {
             var (exitCode, output) = await RunHostAsync("-n", "unused");
 
             Assert.Contains("Required option 'p, parent_process_id' is missing.", output);
-            Assert.NotEqual(0, exitCode);
+            Assert.Equal(1, exitCode);
             Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "CoreFxPipe_unused")));
         }
 

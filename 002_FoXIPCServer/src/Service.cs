@@ -30,19 +30,22 @@ namespace FoX.IPC.Server
         {
             // The watchdog starts running as soon as it is called, before the server loop starts.
             using (var watchdogTask = _processWatchdog.WatchAsync(_cancelSource.Token, _config.ParentProcessId))
-            using (var serverTask = new Task(ServerLoop, TaskCreationOptions.LongRunning))
             {
+                // Not disposed: a task may only be disposed once it has completed, and the loop may
+                // still be blocked on the pipe when the service ends.
+                var serverTask = new Task(ServerLoop, TaskCreationOptions.LongRunning);
                 serverTask.Start(TaskScheduler.Default);
                 // Whichever ends first, parent exit or server loop, stops the service. The cancel
                 // that follows only stops the watchdog; the loop checks the token only between
-                // requests, so a blocking read can delay the final wait.
-                await Task.WhenAny(watchdogTask, serverTask).ConfigureAwait(false);
+                // requests, so after a parent exit the loop, which may be blocked waiting for a
+                // connection or a request, is not waited for.
+                var firstTask = await Task.WhenAny(watchdogTask, serverTask).ConfigureAwait(false);
                 _cancelSource.Cancel();
                 try
                 {
                     // A fault in the server loop is rethrown here, and only cancellation is
                     // swallowed.
-                    await Task.WhenAll(watchdogTask, serverTask).ConfigureAwait(false);
+                    await Task.WhenAll(watchdogTask, firstTask).ConfigureAwait(false);
                 }
                 catch (OperationCanceledException)
                 {
@@ -62,7 +65,8 @@ namespace FoX.IPC.Server
                     return;
                 
                 var request = _channel.ReadRequest();
-                // An empty request is skipped without a reply.
+                // An empty request means the client has closed its end of the pipe, which ends
+                // the loop.
                 if (request.Count != 0)
                 {
                     _log.LogDebug($"Received {request.Count} bytes.");
@@ -83,6 +87,10 @@ namespace FoX.IPC.Server
                         _channel.SendResponse(response);
                         throw;
                     }
+                }
+                else
+                {
+                    return;
                 }
             }
         }

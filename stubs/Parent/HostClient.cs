@@ -127,7 +127,7 @@ namespace Galtarix.FormXtra.Parent
         }
 
         /// <summary>
-        /// Closes the pipe and the semaphore; the host ends when its parent process does.
+        /// Closes the pipe and the semaphore; the host ends with the pipe or with its parent process.
         /// </summary>
         public void Dispose()
         {
