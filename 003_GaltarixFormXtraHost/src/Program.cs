@@ -23,10 +23,12 @@ namespace Galtarix.FormXtra.Host
             builder.RegisterGaltarixIpc();
             builder.RegisterProcessor();
 
-            // If parsing fails, no IConfiguration is registered, so resolving it below throws
-            // instead of returning null.
-            Parser.Default.ParseArguments<Configuration>(args)
+            // If parsing fails, or help is asked for, the parser has printed its text and no
+            // IConfiguration is registered, so the process ends with the failure code.
+            var parserResult = Parser.Default.ParseArguments<Configuration>(args)
                 .WithParsed(config => builder.RegisterInstance<IConfiguration>(config));
+            if (parserResult.Tag == ParserResultType.NotParsed)
+                return (Int32)ExitCode.Failure;
 
             var container = builder.Build();
             // Services are InstancePerLifetimeScope, so the channel, watchdog and engine live only
