@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using Galtarix.CheckRecognition.Engine.Interface;
 using Galtarix.CheckUsability;
+using msclr.interop;
 using Xunit;
 
 namespace Galtarix.Tests
@@ -63,6 +64,16 @@ namespace Galtarix.Tests
 			Assert.Equal(("0", 100), (Module1.FieldUsabilityMetricToResult(0, true), Module1.FieldUsabilityMetricToConfidence(0, true)));
 			Assert.Equal(("1", 100), (Module1.FieldUsabilityMetricToResult(100, true), Module1.FieldUsabilityMetricToConfidence(100, true)));
 			Assert.Equal(("37", 100), (Module1.FieldUsabilityMetricToResult(37, false), Module1.FieldUsabilityMetricToConfidence(37, false)));
+		}
+
+		[Fact]
+		public unsafe void ContextDisposedTwiceFreesItsStringOnce()
+		{
+			char* text;
+			marshal_context context = new marshal_context();
+			context._clean_up_list.AddLast(new UnicodeStringPointer(&text, "front"));
+			context.Dispose();
+			context.Dispose();
 		}
 
 		[Fact]

@@ -18,8 +18,10 @@ namespace msclr.interop
 
 		private unsafe void DisposeOfUnmanaged()
 		{
-			// Called from Dispose and from the finalizer, and _ptr is not reset afterwards.
+			// Called from Dispose and from the finalizer; _ptr is reset so that a second call frees
+			// nothing.
 			Module1.sb((void*)_ptr);
+			_ptr = null;
 		}
 
 		protected virtual void Dispose(bool disposing)

@@ -27,11 +27,11 @@ namespace msclr.interop
 
 		private void DisposeOfUnmanaged()
 		{
-			// _ip is not set to zero after freeing, so a second Dispose would free the same block
-			// again.
+			// _ip is set to zero after freeing, so a second Dispose frees nothing.
 			if (_ip != IntPtr.Zero)
 			{
 				Marshal.FreeHGlobal(_ip);
+				_ip = IntPtr.Zero;
 			}
 		}
 
