@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace b
+namespace CrtImplementationDetails
 {
 	/// <summary>
 	/// Raised when a C++ module fails to load; Nested is the message used when another exception
