@@ -159,8 +159,8 @@ internal static unsafe partial class Module1
 		return 1;
 	}
 
-	// Frees native memory.
-	internal static void sb(void* p)
+	// Frees native memory, as the C++ delete operator does.
+	internal static void delete(void* p)
 	{
 		Marshal.FreeHGlobal((IntPtr)p);
 	}

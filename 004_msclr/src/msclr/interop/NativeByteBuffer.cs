@@ -20,7 +20,7 @@ namespace msclr.interop
 		{
 			// Called from Dispose and from the finalizer; _ptr is reset so that a second call frees
 			// nothing.
-			Module1.sb((void*)_ptr);
+			Module1.delete(_ptr);
 			_ptr = null;
 		}
 
