@@ -75,9 +75,9 @@ namespace FoX.IPC.Server
                         var response = _processor.ProcessMessage(request);
                         _channel.SendResponse(response);
                     }
-                    catch(OperationCanceledException opText)
+                    catch(OperationCanceledException ex)
                     {
-                        _log.LogDebug(opText, "Message processing has been canceled.");
+                        _log.LogDebug(ex, "Message processing has been canceled.");
                         throw;
                     }
                     catch (Exception ex)
